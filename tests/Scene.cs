@@ -21,15 +21,20 @@ public abstract class Scene {
 	protected string Output => output.ToString();
 
 	protected static string Do(params string[] commands) {
-		return commands.Select(Play.Do).Last();
+		string screen = "";
+		foreach(string command in commands) screen = Play.Do(command);
+		return screen;
 	}
 
 	protected static GameObject Ball => Engine.objects.Find(o => o.tag == "Ball");
 	protected static GameObject[] Row => Play.game.BallZone.Balls;
 	protected static int State(GameObject ball) => ball.GetComponent<BallController>().state;
 
-	// A slot from 1 to 8, where a ball of the waiting ball's colour is sure to be, whose colour matches or not.
-	protected static int Slot(bool matching) => Array.FindIndex(Row, 1, 8, b => (State(b) == State(Ball)) == matching);
+	// Gives the waiting ball the colour of the row's slot, or another, and puts it at that slot.
+	protected static string Hit(int slot, bool matching = true) {
+		Ball.GetComponent<BallController>().state = (State(Row[slot]) + (matching ? 0 : 1)) % 5;
+		return Play.Do("hit " + slot);
+	}
 
 	protected static List<SQLiteDatabase.SQLiteDB.DB_DataPair> Pairs(string score) {
 		return new List<SQLiteDatabase.SQLiteDB.DB_DataPair> {

@@ -21,11 +21,7 @@ namespace UnityEngine {
 		public static void Frame(float seconds) {
 			step = seconds;
 			inFrame = true;
-			Wake();
-			foreach(MonoBehaviour b in Live().Where(b => !b.started)) {
-				b.started = true;
-				Call(b, "Start", null);
-			}
+			Begin();
 			foreach(string phase in new[] { "FixedUpdate", "Update", "LateUpdate" }) {
 				foreach(MonoBehaviour b in Live().Where(b => b.started)) {
 					Call(b, phase, null);
@@ -35,6 +31,20 @@ namespace UnityEngine {
 			inFrame = false;
 			doomed.ForEach(Remove);
 			doomed.Clear();
+			Begin();
+		}
+
+		// Start runs before a script's first update and before any message between frames reaches it.
+		static void Begin() {
+			MonoBehaviour[] fresh;
+			do {
+				Wake();
+				fresh = Live().Where(b => !b.started).ToArray();
+				foreach(MonoBehaviour b in fresh) {
+					b.started = true;
+					Call(b, "Start", null);
+				}
+			} while(fresh.Length > 0);
 		}
 
 		// Awake and OnEnable, once, for every active script that has not had them.
