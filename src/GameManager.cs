@@ -45,6 +45,10 @@ public class GameManager : MonoBehaviour {
 	private string objName = string.Empty;
 	private bool insertScore = true;
 
+	void Awake() {
+		isEasyMode = StartManager.STATE == StartManager.EASY;
+	}
+
 	// Use this for initialization
 	void Start () {
 		COMBO = 0;

@@ -44,12 +44,9 @@ public class StartManager : MonoBehaviour {
 	void Update () {
 		if (Application.platform == RuntimePlatform.Android) {
 			if( Input.GetKeyUp(KeyCode.Escape) ) {
-				// After closing best score, the same key press continues below and opens the exit
-				// dialog.
 				if(Score.activeSelf) {
 					ReturnMain();
-				}
-				if(Exit.activeSelf) {						//종료 확인창에서 백버튼 누르면 나가기
+				} else if(Exit.activeSelf) {						//종료 확인창에서 백버튼 누르면 나가기
 					ExitNo();
 				} else if(!Exit.activeSelf) {
 					Buttons.SetActive(false);

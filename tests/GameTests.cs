@@ -34,6 +34,19 @@ public class GameTests : Scene {
 	}
 
 	[Fact]
+	public void BackOnTheBestScorePanelReturnsToTheMenu() {
+		Assert.StartsWith("title [Buttons]", Do("best", "back"));
+	}
+
+	[Fact]
+	public void TheBarMovesByItselfInNormalButNotInEasy() {
+		Do("normal", "wait 1");
+		Assert.InRange(Game.slider.value, 0.1f, 1f);
+		Do("pause", "menu", "easy", "wait 1");
+		Assert.Equal(0f, Game.slider.value);
+	}
+
+	[Fact]
 	public void TheRoundCountsDownFromSixtySeconds() {
 		Assert.Contains("| 44 sec |", Do("normal", "wait 15"));
 		Assert.Equal(0.75f, Game.Timer.value, 2);
