@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
+using SQLiteDatabase;
 using UnityEngine;
 using Xunit;
 
@@ -36,10 +36,10 @@ public abstract class Scene {
 		return Play.Do("hit " + slot);
 	}
 
-	protected static List<SQLiteDatabase.SQLiteDB.DB_DataPair> Pairs(string score) {
-		return new List<SQLiteDatabase.SQLiteDB.DB_DataPair> {
-			new SQLiteDatabase.SQLiteDB.DB_DataPair { fieldName = "SCORE", value = score },
-			new SQLiteDatabase.SQLiteDB.DB_DataPair { fieldName = "LEVEL", value = "2" }
+	protected static List<SQLiteDB.DB_DataPair> Pairs(string score) {
+		return new List<SQLiteDB.DB_DataPair> {
+			new SQLiteDB.DB_DataPair { fieldName = "SCORE", value = score },
+			new SQLiteDB.DB_DataPair { fieldName = "LEVEL", value = "2" }
 		};
 	}
 }

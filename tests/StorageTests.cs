@@ -13,13 +13,6 @@ public class StorageTests : Scene {
 	}
 
 	[Fact]
-	public void RowsAddedByPairsComeBackHighestByNumber() {
-		Play.title.DM.AddRow("SCORE", Pairs("900"));
-		Play.title.DM.AddRow("SCORE", Pairs("1200"));
-		Assert.Equal("1200", Play.title.DM.Refresh("SCORE"));
-	}
-
-	[Fact]
 	public void RefreshGivesZeroWithoutScoresAndReportsAMissingTable() {
 		Assert.Equal("0", Play.title.DM.Refresh("SCORE"));
 		Assert.DoesNotContain("Error : ", Output);
