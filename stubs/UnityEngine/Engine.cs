@@ -60,7 +60,8 @@ namespace UnityEngine {
 		}
 
 		static IEnumerable<MonoBehaviour> Live() {
-			return objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToArray()
+			// A snapshot, checked again as it is walked: a script may destroy or hide others.
+			return objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToArray()
 				.Where(b => !b.gameObject.destroyed && b.gameObject.activeInHierarchy);
 		}
 
