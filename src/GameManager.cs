@@ -64,6 +64,7 @@ public class GameManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+		BackKey();
 		if(time > 0) {
 			time -= Time.deltaTime;
 			// Shows the fraction of time left, e.g. 45 s shows 0.75.
@@ -100,7 +101,8 @@ public class GameManager : MonoBehaviour {
 		}
 	}
 
-	public void FixedUpdate() {
+	// Called from Update, which also runs while paused (fixed steps stop at timeScale 0).
+	public void BackKey() {
 		if (Application.platform == RuntimePlatform.Android) {
 			// The Android back key toggles the pause view.
 			if( Input.GetKeyUp(KeyCode.Escape) ) {

@@ -22,7 +22,8 @@ namespace UnityEngine {
 			step = seconds;
 			inFrame = true;
 			Begin();
-			foreach(string phase in new[] { "FixedUpdate", "Update", "LateUpdate" }) {
+			// Fixed steps follow scaled time, so none run while Time.timeScale is 0.
+			foreach(string phase in Time.timeScale > 0 ? new[] { "FixedUpdate", "Update", "LateUpdate" } : new[] { "Update", "LateUpdate" }) {
 				foreach(MonoBehaviour b in Live().Where(b => b.started)) {
 					Call(b, phase, null);
 				}
