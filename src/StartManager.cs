@@ -29,8 +29,6 @@ public class StartManager : MonoBehaviour {
 	private static AudioSource audio_click;
 
 	void Awake() {
-		// Keeps this object alive across scene loads.
-		DontDestroyOnLoad(this);
 		STATE = -1;
 	}
 

@@ -13,6 +13,7 @@ public class GameTests : Scene {
 		Assert.Equal(StartManager.NORMAL, StartManager.STATE);
 		Assert.Equal(1, Engine.level);
 		Assert.Contains("sound: Audio", Output);
+		Assert.DoesNotContain(Engine.objects, o => o.GetComponent<StartManager>() != null);
 	}
 
 	[Fact]

@@ -117,7 +117,7 @@ namespace UnityEngine {
 		}
 
 		internal static void Load(int index) {
-			objects.Where(o => o.transform.parent == null && !o.kept).ToList().ForEach(Remove);
+			objects.Where(o => o.transform.parent == null).ToList().ForEach(Remove);
 			level = index;
 			loader(index);
 			Wake();

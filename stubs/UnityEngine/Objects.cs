@@ -28,10 +28,6 @@ namespace UnityEngine {
 		public static void Destroy(Object obj) {
 			Engine.Destroy((GameObject)obj);
 		}
-
-		public static void DontDestroyOnLoad(Object target) {
-			((target as Component)?.gameObject ?? (GameObject)target).kept = true;
-		}
 	}
 
 	public class MissingReferenceException : System.Exception {
@@ -40,7 +36,7 @@ namespace UnityEngine {
 
 	public sealed class GameObject : Object {
 		public string tag = "Untagged";
-		internal bool active = true, kept, destroyed;
+		internal bool active = true, destroyed;
 		internal readonly List<Component> components = new List<Component>();
 
 		public GameObject(string name) {
