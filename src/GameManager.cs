@@ -226,7 +226,7 @@ public class GameManager : MonoBehaviour {
 	// 일반 스코어 : 100*난이도 + combo(50)
 	// 연산해서 게임 스코어 셋팅 
 	public void setScore(bool isScored, Vector2 position) {
-		if(isScored) {
+		if(isScored && !isGameOver) {
 			BallSound1.Play();
 			// Uses the combo before it is increased. On normal with combo 2: 200 + 100 = 300.
 			Score = Score + (100*StartManager.STATE) + (50*COMBO);
