@@ -82,7 +82,7 @@ public class BallZoneController : MonoBehaviour {
 			v2.x += 144;
 			ball.transform.localPosition = v2;
 		}
-		ball.transform.localScale = new Vector3(1, 1, 1);
+		ball.transform.localScale = Vector3.one;
 		ball.GetComponent<UISprite>().spriteName = GM.sprite[random].name;	// ball의 이미지 설정
 		// Row balls are frozen, heavy, non-trigger targets so the putted ball collides with them.
 		ball.GetComponent<Rigidbody2D>().gravityScale = 0;
