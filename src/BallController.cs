@@ -42,9 +42,8 @@ public class BallController : MonoBehaviour {
 			// A putted ball that falls below y -1360 counts as a miss. The combo resets and a new
 			// ball spawns before this one is destroyed.
 			if(transform.localPosition.y <= -1360) {
-				GameManager GG = GameObject.Find("GameManager").GetComponent<GameManager>();
-				GG.setScore(false, Vector2.zero);
-				GG.objInstantiate();
+				GM.setScore(false, Vector2.zero);
+				GM.objInstantiate();
 				Destroy(transform.gameObject);
 			}
 		}
