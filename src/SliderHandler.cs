@@ -6,19 +6,19 @@ public class SliderHandler : MonoBehaviour {
 	public UISlider slider;
 
 	private bool isIncrese = true;
-	private bool isAutoSlide = true;
+	private bool isManualSlide = true;
 	private float sliderSpeed = 0.8f;
 
 	// Use this for initialization
 	void Start () {
 		// The bar moves by itself only when GM.isEasyMode is false.
-		isAutoSlide = GM.isEasyMode;
+		isManualSlide = GM.isEasyMode;
 	}
 	
 	// Update is called once per frame
 	void Update () {
 		// Bounces between 0 and 1 at 0.8 per second, one sweep in 1.25 s.
-		if(!isAutoSlide) {
+		if(!isManualSlide) {
 			if(!isIncrese) {
 				slider.value -= Time.deltaTime*sliderSpeed;
 			} else if(isIncrese) {
